@@ -1,0 +1,6 @@
+public class AchievementManager
+{
+    public delegate void TrackerEvent(string name);
+
+    public enum TrackerType { }
+}
