@@ -325,9 +325,7 @@ public class GameManager_FT : MonoBehaviour
 					timebar_supergauge.active = true;
 				}
 				
-				// Unlike the other gauges this divides by 10 with a y scale of 1: 5 seconds left
-				// gives a width of 0.5.
-				timebar_supergauge.transform.localScale = new Vector3(Global_FT.time_super/10.0f, 1, 1);
+				timebar_supergauge.transform.localScale = new Vector3(Global_FT.time_super/10.0f*10, 10, 1);
 			}
 		}
 	}
@@ -443,7 +441,7 @@ public class GameManager_FT : MonoBehaviour
 	
 	public void OnBtn_Pause_Help()
 	{
-		Debug.Log("OnBtn_Pause_BGM");
+		Debug.Log("OnBtn_Pause_Help");
 	}
 	
 	public void OnBtn_Pause_Sound()

@@ -4,6 +4,8 @@ public class LogLaunchData : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+        PlayerPrefs.SetInt("AppLaunchedTimes", PlayerPrefs.GetInt("AppLaunchedTimes", 0) + 1);
+
         // only if first, count install
         if (PlayerPrefs.GetInt("AppLaunchedTimes", 1) == 1)
         {
@@ -17,7 +19,6 @@ public class LogLaunchData : MonoBehaviour {
         GoogleAnalytics.Client.CreateHit(GoogleAnalyticsHitType.EVENT);
         GoogleAnalytics.Client.SetEventCategory("game_run");
         GoogleAnalytics.Client.SetEventAction("launched");
-        // Without a default, a missing key reports 0.
         GoogleAnalytics.Client.SetEventLabel(PlayerPrefs.GetInt("AppLaunchedTimes").ToString());  
         GoogleAnalytics.Client.Send();
         

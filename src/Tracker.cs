@@ -14,14 +14,14 @@ public class Tracker : MonoBehaviour
     public enum CounterType { SET, COUNTER };
 
     /// <summary>
-    /// MonoBehaviours are normally made with AddComponent, which skips this constructor; Scope is
-    /// never assigned here.
+    /// MonoBehaviours are normally made with AddComponent, which skips this constructor.
     /// </summary>
     public Tracker(string name, int initialValue, ScopeTag tag, AchievementManager.TrackerType type, CounterType counterType)
     {
         this.initialValue = initialValue;
         this.value = initialValue;
         this.Name = name;
+        this.Scope = tag;
         this.Type = type;
         this.counterType = counterType;
     }
@@ -66,9 +66,9 @@ public class Tracker : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets to 0, not initialValue, and notifies no subscribers.
+    /// Resets to initialValue, and notifies no subscribers.
     /// </summary>
-    public void ResetTracker() { value = 0; }
+    public void ResetTracker() { value = initialValue; }
     
     public void SubscribeToTrackerUpdates(AchievementManager.TrackerEvent e)
     {
