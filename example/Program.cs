@@ -16,7 +16,7 @@ public static class Program
 		Host.build = Scenes.Build;
 
 		Title("Menu");
-		Do("open the menu", () => Open("Menu"));
+		Do("open the menu", () => Scenes.Open("Menu"));
 		ShowMenu();
 		Do("tap the sound button", () => Click("Sound"));
 		See("sound icon " + Sprite("Sound") + ", volume " + AudioListener.volume);
@@ -42,7 +42,7 @@ public static class Program
 		Game();
 
 		Title("Stickers");
-		Do("open the stickers", () => Open("Stickers"));
+		Do("open the stickers", () => Scenes.Open("Stickers"));
 		foreach (Sticker sticker in Host.objects.Select(o => o.GetComponent<Sticker>()).Where(s => s != null))
 		{
 			See(sticker.name + (sticker.IsLocked() ? " locked" : " unlocked") + ", picture shown: " + sticker.transform.GetChild(0).gameObject.active);
@@ -82,7 +82,7 @@ public static class Program
 
 	static void Game()
 	{
-		Do("open the game", () => Open("Game"));
+		Do("open the game", () => Scenes.Open("Game"));
 		GameManager_FT manager = Object.FindObjectOfType<GameManager_FT>();
 		See("clock " + Global_FT.time_game.ToString("0.0") + " s");
 		Do("a combo of 3", () => manager.DispCombo(3));
@@ -130,12 +130,6 @@ public static class Program
 				+ string.Join(" ", Enumerable.Range(1, 3).Select(i => button.GetComponentsInChildren<UISprite>().First(s => s.name == "Star " + i).spriteName)));
 		}
 		See("sound icon " + Sprite("Sound") + ", volume " + AudioListener.volume + ", label '" + Label("Label") + "'");
-	}
-
-	static void Open(string scene)
-	{
-		Host.Open(scene);
-		Host.Step();
 	}
 
 	static void Title(string scene)

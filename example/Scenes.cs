@@ -18,6 +18,13 @@ public static class Scenes
 		}
 	}
 
+	// Opens the scene and steps its first frame, which wakes and starts its scripts.
+	public static void Open(string scene)
+	{
+		Host.Open(scene);
+		Host.Step();
+	}
+
 	static GameObject Make(string name, Transform parent = null, bool active = true)
 	{
 		GameObject go = new GameObject(name);

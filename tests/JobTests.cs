@@ -20,11 +20,11 @@ public class JobTests
 	[Fact]
 	public void LaunchReportsInstalledOnlyTheFirstTime()
 	{
-		string first = Logged(() => Open("Menu"));
+		string first = Logged(() => Scenes.Open("Menu"));
 		Assert.Contains("game_run installed", first);
 		Assert.Contains("game_run launched 1", first);
 
-		string second = Logged(() => Open("Menu"));
+		string second = Logged(() => Scenes.Open("Menu"));
 		Assert.DoesNotContain("installed", second);
 		Assert.Contains("game_run launched 2", second);
 	}
@@ -32,13 +32,13 @@ public class JobTests
 	[Fact]
 	public void LevelButtonIsEnabledOnceThePreviousLevelIsWonAndShowsItsStars()
 	{
-		Open("Menu");
+		Scenes.Open("Menu");
 		Assert.False(Button("Level 2").isEnabled);
 		Assert.Equal("lvl_icon_bw", Sprite("Level 2"));
 
 		PlayerPrefs.SetInt("Level 1", 3);
 		PlayerPrefs.SetInt("Level 2", 2);
-		Open("Menu");
+		Scenes.Open("Menu");
 		Assert.True(Button("Level 2").isEnabled);
 		Assert.Equal("lvl_icon", Sprite("Level 2"));
 		Assert.Equal(new[] { "star_small", "star_small", "star_small_bw" },
@@ -48,7 +48,7 @@ public class JobTests
 	[Fact]
 	public void ChosenLevelIsStoredAndLoadsOnceTheDelayHasPassed()
 	{
-		Open("Menu");
+		Scenes.Open("Menu");
 		Button("Level 1").Click();
 		Assert.Equal("Level 1", PlayerPrefs.GetString("Level"));
 		Host.Run(1.4f);
@@ -56,7 +56,7 @@ public class JobTests
 		Host.Run(0.2f);
 		Assert.Equal("GameLevel", Host.scene);
 
-		Open("Menu");
+		Scenes.Open("Menu");
 		GameObject.Find("Level 1").GetComponent<LoadLevelByName>().loadAfter = 0;
 		Button("Level 1").Click();
 		Assert.Equal("GameLevel", Host.scene);
@@ -65,14 +65,14 @@ public class JobTests
 	[Fact]
 	public void MuteButtonTogglesAndTheStateHoldsInANewScene()
 	{
-		Open("Menu");
+		Scenes.Open("Menu");
 		Button("Sound").Click();
 		Assert.Equal(0, AudioListener.volume);
 		Assert.Equal("sound_muted_icon", Sprite("Sound"));
 		Assert.Equal("sound_muted_icon", Button("Sound").normalSprite);
 
 		AudioListener.volume = 1;
-		Open("Menu");
+		Scenes.Open("Menu");
 		Assert.Equal(0, AudioListener.volume);
 		Assert.Equal("sound_muted_icon", Sprite("Sound"));
 
@@ -97,7 +97,7 @@ public class JobTests
 	[Fact]
 	public void TapOnTheKickAreaKicksTheBallAndANewOneFollows()
 	{
-		Open("GameLevel");
+		Scenes.Open("GameLevel");
 		Rigidbody ball = WaitingBall();
 		Host.Tap(30, 30);
 		Assert.True(ball.isKinematic);
@@ -128,7 +128,7 @@ public class JobTests
 	public void RowsFollowOneAnotherUntilTheLevelIsWonOnce()
 	{
 		PlayerPrefs.SetString("Level", "Unknown");
-		Open("GameLevel");
+		Scenes.Open("GameLevel");
 		Assert.Equal(2, Count("Target"));
 		Hit();
 		Assert.Equal(1, Count("Target"));
@@ -146,7 +146,7 @@ public class JobTests
 		Assert.EndsWith(":0", points);
 		Assert.InRange(int.Parse(points.Split(':')[0]), 1, 98);
 
-		Open("GameLevel");
+		Scenes.Open("GameLevel");
 		for (int i = 0; i < 6; i++)
 		{
 			Hit();
@@ -158,7 +158,7 @@ public class JobTests
 	[Fact]
 	public void RoundRunsDownThenShowsAccuracyScorePopupAndUnlocksASticker()
 	{
-		Open("Game");
+		Scenes.Open("Game");
 		GameManager_FT manager = Object.FindObjectOfType<GameManager_FT>();
 		Assert.Equal(1, PlayerPrefs.GetInt("GameModesPlayedThisSession"));
 		Assert.Equal(1, PlayerPrefs.GetInt("GameModesPlayedTotal"));
@@ -194,7 +194,7 @@ public class JobTests
 	[Fact]
 	public void PowerUpsShowTheirGaugeThenEndHiddenAndReset()
 	{
-		Open("Game");
+		Scenes.Open("Game");
 		GameManager_FT m = Object.FindObjectOfType<GameManager_FT>();
 		RimProbe rim = GameObject.Find("Rim Left").AddComponent<RimProbe>();
 		Global_FT.time_wide = Global_FT.time_slow = Global_FT.time_super = 5;
@@ -232,7 +232,7 @@ public class JobTests
 	[Fact]
 	public void ComboAddsPointsShowsTheDigitsThenShrinksAway()
 	{
-		Open("Game");
+		Scenes.Open("Game");
 		GameManager_FT m = Object.FindObjectOfType<GameManager_FT>();
 		m.DispCombo(3);
 		Assert.Equal(800, Global_FT.GameScore);
@@ -247,7 +247,7 @@ public class JobTests
 	[Fact]
 	public void PauseFreezesTimeAndTheButtonsAskForTheirScenes()
 	{
-		Open("Game");
+		Scenes.Open("Game");
 		GameManager_FT m = Object.FindObjectOfType<GameManager_FT>();
 		m.OnBtn_Game_Pause();
 		float clock = Global_FT.time_game;
@@ -269,9 +269,9 @@ public class JobTests
 	[Fact]
 	public void GlobalStaysSingleAndPlaysClipsOnTheirChannels()
 	{
-		Open("Game");
+		Scenes.Open("Game");
 		GameObject first = GameObject.Find("Global");
-		Open("Game");
+		Scenes.Open("Game");
 		Assert.Same(first, Assert.Single(GameObject.FindGameObjectsWithTag("Global")));
 
 		for (int i = 1; i <= 6; i++)
@@ -311,7 +311,7 @@ public class JobTests
 		Assert.Equal(before, Host.prefs);
 
 		PlayerPrefs.SetInt("StickerStar", 0);
-		Open("Stickers");
+		Scenes.Open("Stickers");
 		Sticker[] stickers = Host.objects.Select(o => o.GetComponent<Sticker>()).Where(s => s != null).ToArray();
 		Sticker whistle = stickers.First(s => s.name == "Whistle"), star = stickers.First(s => s.name == "Star");
 		Assert.False(whistle.IsLocked());
@@ -348,12 +348,6 @@ public class JobTests
 		kicks.SubscribeToTrackerUpdates(name => { });
 		kicks.UpdateTracker(1);
 		Assert.Equal(4, told.Count);
-	}
-
-	static void Open(string scene)
-	{
-		Host.Open(scene);
-		Host.Step();
 	}
 
 	// A target of the row on screen is hit, standing in for what the engine's physics reports.
