@@ -54,15 +54,14 @@ public class Tracker : MonoBehaviour
     {
         this.value += value;
 
-        // Invoke throws if nobody has subscribed, so subscribe before updating.
-        TrackerUpdated.Invoke(this.Name);
+        TrackerUpdated?.Invoke(this.Name);
     }
 
     private void SetTracker(int value)
     {
         this.value = value;
 
-        TrackerUpdated.Invoke(this.Name);
+        TrackerUpdated?.Invoke(this.Name);
     }
 
     /// <summary>
