@@ -129,6 +129,8 @@ public class GameManager_FT : MonoBehaviour
 		// reapplies it.
 		Physics.gravity = new Vector3(0, -18 *10, 0);
 		Global_FT.GameScore	= 0;
+		Global_FT.ThrownBalls = 0;
+		Global_FT.HitBalls = 0;
 		Global_FT.time_game = Global_FT.time_game_max;
 		
 		Global_FT.boom_count = 0;

@@ -180,7 +180,6 @@ public class JobTests
 		manager.retry.Click();
 		Assert.Equal(20, Global_FT.time_game);
 		Assert.Equal(1, Time.timeScale);
-		Global_FT.ThrownBalls = 0;
 		Host.Run(21);
 		Assert.Equal("0%", manager.accuracy.text);
 	}
@@ -345,8 +344,11 @@ public class JobTests
 		Assert.False(kicks.CheckCondition(2));
 
 		kicks.UnsubscribeFromTrackerUpdates(listen);
-		kicks.SubscribeToTrackerUpdates(name => { });
+		best.UnsubscribeFromTrackerUpdates(listen);
 		kicks.UpdateTracker(1);
+		best.UpdateTracker(50);
+		Assert.True(kicks.CheckCondition(2));
+		Assert.True(best.CheckCondition(50));
 		Assert.Equal(4, told.Count);
 	}
 
