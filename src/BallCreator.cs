@@ -46,7 +46,7 @@ public class BallCreator : MonoBehaviour
 	
 	private void CreateBall(Vector3 pos)
 	{
-		GameObject go = Instantiate(ball, pos, Quaternion.identity) as GameObject;
+		GameObject go = Instantiate(ball, pos, Quaternion.identity);
 		if (go != null)
 		{
 			// The new ball needs this reference to request its own replacement after being kicked.

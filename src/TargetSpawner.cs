@@ -120,7 +120,7 @@ public class TargetSpawner : MonoBehaviour
     {
         if (_spawnId < _targetRows.Length)
         {
-            _target = Instantiate(_targetRows[_spawnId], spawnPoint.position, Quaternion.identity) as GameObject;
+            _target = Instantiate(_targetRows[_spawnId], spawnPoint.position, Quaternion.identity);
             _spawnId++;
         }
         else
